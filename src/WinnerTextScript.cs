@@ -8,14 +8,14 @@ public class WinnerTextScript : MonoBehaviour
 {
     private TextMeshProUGUI text;
 
-    private void Start()
+    private void Awake()
     {
         text = GetComponent<TextMeshProUGUI>();
     }
 
     public void UpdateTextValue(string newText)
     {
-        // text is set in Start; calls before that only log a warning.
+        // text is set in Awake, so it is there while the victory UI is still hidden.
         if (text != null)
         {
             text.text = newText;
