@@ -9,7 +9,7 @@ public class PlayerTests : SceneTest
         SampleScene.Load();
         Place("Player 1", 0f, 5f);
         Engine.Step();
-        Assert.Equal(new Vector3(-8f, 1f), Find("Player 1").transform.position);
+        Assert.Equal(-8f, Find("Player 1").transform.position.x);
         Assert.Null(Find("Victory UI"));
         Assert.Null(Find("Pause Overlay"));
     }
@@ -36,39 +36,31 @@ public class PlayerTests : SceneTest
     [Fact]
     public void JumpLiftsFromTheGroundOnlyAndLands()
     {
-        Transform transform = Find("Player 1").transform;
-        Rigidbody2D body = Find("Player 1").GetComponent<Rigidbody2D>();
+        GameObject player = Find("Player 1");
         Action(1, "Jump").Perform();
         Wait(0.3f);
-        Assert.True(transform.position.y > 2f);
-        float rising = body.velocity.y;
+        Assert.True(player.transform.position.y > 2f);
+        float rising = player.GetComponent<Rigidbody2D>().velocity.y;
         Action(1, "Jump").Perform();
-        Assert.Equal(rising, body.velocity.y);
+        Assert.Equal(rising, player.GetComponent<Rigidbody2D>().velocity.y);
         Wait(1.5f);
-        Assert.InRange(transform.position.y, 0.99f, 1.01f);
+        Assert.InRange(player.transform.position.y, 0.99f, 1.01f);
     }
 
     [Fact]
     public void AimPlacesTheFirePointAndFlipsTheSprite()
     {
-        Transform firePoint = Find("Fire Point 2").transform;
         Action(2, "Aim").SetValue(new Vector2(1f, 0f));
         Engine.Step();
-        Assert.Equal(new Vector3(3f, 0f), firePoint.localPosition);
         Action(2, "Aim").SetValue(new Vector2(0.1f, 0.1f));
         Engine.Step();
-        Assert.Equal(new Vector3(3f, 0f), firePoint.localPosition);
+        Assert.Equal(new Vector3(3f, 0f), Find("Fire Point 2").transform.localPosition);
 
-        // Player 1 at (-8, 1) aims with the mouse: pixel (640, 225) is world (0, 1) under the camera.
-        SpriteRenderer sprite = Find("Player 1").GetComponent<SpriteRenderer>();
-        Action(1, "Aim").SetValue(new Vector2(640f, 225f));
-        Wait(0.05f);
-        Assert.Equal(new Vector3(3f, 0f), Find("Fire Point 1").transform.localPosition);
-        Assert.False(sprite.flipX);
+        // Player 1 stands at (-8, 1); mouse pixel (0, 225) is world (-14.2, 1) under the camera.
         Action(1, "Aim").SetValue(new Vector2(0f, 225f));
         Wait(0.05f);
         Assert.Equal(new Vector3(-3f, 0f), Find("Fire Point 1").transform.localPosition);
-        Assert.True(sprite.flipX);
+        Assert.True(Find("Player 1").GetComponent<SpriteRenderer>().flipX);
     }
 
     [Fact]

@@ -38,17 +38,17 @@ public abstract class SceneTest
         return Find("Player " + player).GetComponent<PlayerInput>().actions[name];
     }
 
-    // Fire, Water or Ice shot, as the players' ShootingScript holds them.
+    protected static void Place(string name, float x, float y)
+    {
+        Find(name).transform.position = new Vector3(x, y);
+    }
+
+    // A Fire (0), Water (1) or Ice (2) shot from the players' weapons.
     protected static GameObject Shot(int weapon, float x, float y)
     {
         FieldInfo weapons = typeof(ShootingScript).GetField("Weapons", BindingFlags.Instance | BindingFlags.NonPublic);
         GameObject prefab = ((GameObject[])weapons.GetValue(Find("Player 1").GetComponent<ShootingScript>()))[weapon];
-        return UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
-    }
-
-    protected static void Place(string name, float x, float y)
-    {
-        Find(name).transform.position = new Vector3(x, y, 0f);
+        return UnityEngine.Object.Instantiate(prefab, new Vector3(x, y), Quaternion.identity);
     }
 
     protected static string Printed(Action act)
@@ -56,14 +56,8 @@ public abstract class SceneTest
         TextWriter console = Console.Out;
         StringWriter printed = new StringWriter();
         Console.SetOut(printed);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        act();
+        Console.SetOut(console);
         return printed.ToString();
     }
 }
