@@ -80,7 +80,7 @@ static GameObject Find(string name)
 
 static string Position(Vector3 v)
 {
-    return string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00})", v.x, v.y);
+    return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0})", v.x, v.y);
 }
 
 static string Status()
@@ -98,12 +98,13 @@ static string Status()
     parts.Add("flags " + Position(Find("Flag 1").transform.position) + " " + Position(Find("Flag 2").transform.position));
     parts.Add("shots " + string.Join(" ", new[] { "Fire", "Water", "Ice" }.Select(t => t + " " + Engine.Live.Count(o => o.tag == t))));
     List<GameObject> bubbles = Engine.Live.Where(o => o.GetComponent<BubbleScript>()).ToList();
-    parts.Add($"bubbles {bubbles.Count}, frozen {bubbles.Count(b => b.layer == 6)}, burning {bubbles.Count(b => b.layer == 8)}");
+    parts.Add($"bubbles {bubbles.Count}{string.Concat(bubbles.Select(b => " " + Position(b.transform.position)))}, frozen {bubbles.Count(b => b.layer == 6)}, burning {bubbles.Count(b => b.layer == 8)}");
     if (Find("Pause Overlay"))
     {
         parts.Add("PAUSED");
     }
-    if (Find("Victory UI") is GameObject victoryUI && victoryUI)
+    GameObject victoryUI = Find("Victory UI");
+    if (victoryUI)
     {
         parts.Add("victory \"" + victoryUI.GetComponent<TextMeshProUGUI>().text + "\"");
     }

@@ -232,7 +232,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour script in Scripts())
             {
-                if (Running(script))
+                if (script.started && Running(script))
                 {
                     Send(script, message, null);
                 }
