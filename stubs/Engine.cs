@@ -60,7 +60,6 @@ namespace UnityEngine
         public static void Step()
         {
             _frame++;
-            keysDown.Clear();
             keysDown.UnionWith(_keysPressed);
             _keysPressed.Clear();
             Time.deltaTime = Time.timeScale / 60f;
