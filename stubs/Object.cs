@@ -136,16 +136,9 @@ namespace UnityEngine
         // The object itself, then its active children, depth first.
         public T GetComponentInChildren<T>()
         {
-            T found = GetComponent<T>();
-            foreach (Transform child in transform.children.Where(c => c.gameObject.activeSelf))
-            {
-                if (found != null)
-                {
-                    break;
-                }
-                found = child.gameObject.GetComponentInChildren<T>();
-            }
-            return found;
+            return components.OfType<T>()
+                .Concat(transform.children.Where(c => c.gameObject.activeSelf).Select(c => c.gameObject.GetComponentInChildren<T>()))
+                .FirstOrDefault(c => c != null);
         }
     }
 
