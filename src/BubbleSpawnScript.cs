@@ -25,9 +25,9 @@ public class BubbleSpawnScript : MonoBehaviour
         {
             // Spawn object
             GameObject bub = Instantiate(bubble);
-            // x is centred on the world origin rather than on this object, spanning half the x
-            // scale either side; y follows the spawner.
-            bub.transform.position = new Vector3((Random.value * 2 - 1) * transform.localScale.x * 0.5f, transform.position.y, 0f);
+            // x is centred on this object, spanning half the x scale either side; y follows the
+            // spawner.
+            bub.transform.position = new Vector3(transform.position.x + (Random.value * 2 - 1) * transform.localScale.x * 0.5f, transform.position.y, 0f);
             // Uniform scale between 0.2 and 1.2.
             float random = Random.value + 0.2f;
             bub.transform.localScale = new Vector3(random, random, random);

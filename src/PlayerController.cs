@@ -64,18 +64,18 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Flips the sprite only when the aim's x sign crosses from one side to the other; aim with x
-    /// exactly 0 stores the direction without flipping.
+    /// exactly 0 is skipped, and the sprite starts facing right.
     /// </summary>
     private void ChangeSpriteDirection()
     {
         var dir = _fireTransformScript.GetAimDirection();
-        if (_lastAimDir.x < 0 && dir.x < 0)
+        if (dir.x == 0 || _lastAimDir.x < 0 && dir.x < 0)
         {
-            // go left
+            // go left, or straight up or down
             return;
         }
 
-        if (_lastAimDir.x > 0 && dir.x < 0)
+        if (_lastAimDir.x >= 0 && dir.x < 0)
         {
             // we go left
             _spriteRenderer.flipX = !_spriteRenderer.flipX;
@@ -96,7 +96,8 @@ public class PlayerController : MonoBehaviour
     {
         if (context.performed)
         {
-            if (_isGrounded)
+            // A kinematic body is locked and would rise with no gravity.
+            if (_isGrounded && !_rb.isKinematic)
             {
                 // Sets rather than adds vertical velocity, so jump height does not depend on
                 // falling speed.
@@ -123,7 +124,11 @@ public class PlayerController : MonoBehaviour
     IEnumerator ResetPlayerMovement()
     {
         yield return new WaitForSeconds(2f);
-        this.moveSpeed = normalSpeed;
+        // A lock (speed 0) set meanwhile stays.
+        if (moveSpeed != 0)
+        {
+            this.moveSpeed = normalSpeed;
+        }
     }
 
     /// <summary>
@@ -158,7 +163,7 @@ public class PlayerController : MonoBehaviour
     public void SlowPlayer()
     {
         // Each ice hit starts a new two second timer; the first timer to finish restores full
-        // speed.
+        // speed unless the player is locked.
         moveSpeed = halfedSpeed;
         StartCoroutine(ResetPlayerMovement());
     }

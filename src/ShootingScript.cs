@@ -19,6 +19,7 @@ public class ShootingScript : MonoBehaviour
     [SerializeField] private GameObject[] Weapons;
 
     private bool canShoot = true;
+    private bool locked;
 
     private int bulletCount;
     private AudioSource _audioSource;
@@ -73,8 +74,7 @@ public class ShootingScript : MonoBehaviour
             }
 
             canShoot = false;
-            // Two second cooldown after every shot; LockShooting during it is cleared when this
-            // finishes.
+            // Two second cooldown after every shot; a LockShooting during it outlasts it.
             StartCoroutine(ReloadMag(2));
         }
     }
@@ -82,7 +82,7 @@ public class ShootingScript : MonoBehaviour
     IEnumerator ReloadMag(int timeToLock)
     {
         yield return new WaitForSeconds(timeToLock);
-        canShoot = true;
+        canShoot = !locked;
     }
 
     IEnumerator ShootMultiple()
@@ -147,10 +147,12 @@ public class ShootingScript : MonoBehaviour
     public void LockShooting()
     {
         this.canShoot = false;
+        this.locked = true;
     }
 
     public void UnlockShooting()
     {
         this.canShoot = true;
+        this.locked = false;
     }
 }

@@ -80,7 +80,8 @@ public class ShootingTests : SceneTest
     {
         Place("Flag 1", -3f, 1f);
         Place("Player 2", -3f, 1f);
-        Engine.Step();
+        Action(2, "OnShoot").Perform();
+        Wait(1f);
         Burst("Fire", 0.3f);
         GameObject player = Find("Player 2");
         Assert.Equal(8f, player.transform.position.x);
@@ -90,7 +91,12 @@ public class ShootingTests : SceneTest
         Assert.Equal("", Printed(() => Action(2, "OnShoot").Perform()));
         Assert.False(player.GetComponent<PlayerController>().PlayerHasFlag());
         Assert.Equal(-14f, Find("Flag 1").transform.position.x);
-        Wait(2f);
+        // Neither player 2's own reload nor a jump ends the lock.
+        Action(2, "Jump").Perform();
+        Wait(1f);
+        Assert.Equal(new Vector3(8f, 1f), player.transform.position);
+        Assert.Equal("", Printed(() => Action(2, "OnShoot").Perform()));
+        Wait(1f);
         Assert.Equal(5f, player.GetComponent<PlayerController>().moveSpeed);
         Assert.True(player.GetComponent<Collider2D>().enabled);
         Assert.False(player.GetComponent<Rigidbody2D>().isKinematic);
@@ -107,5 +113,12 @@ public class ShootingTests : SceneTest
         Assert.Equal(2.5f, Find("Player 2").GetComponent<PlayerController>().moveSpeed);
         Wait(2f);
         Assert.Equal(5f, Find("Player 2").GetComponent<PlayerController>().moveSpeed);
+
+        // An ice slow ending during a fire respawn keeps the player locked.
+        Shot(2, -3f, 1f);
+        Wait(1f);
+        Shot(0, -3f, 1f);
+        Wait(1.5f);
+        Assert.Equal(0f, Find("Player 2").GetComponent<PlayerController>().moveSpeed);
     }
 }
